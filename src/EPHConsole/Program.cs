@@ -35,13 +35,13 @@ namespace EPHConsole
 
             string theLine;
             string[] theLineInts;
-            List<Ballot> the500 = new List<Ballot>();
+            List<Ballot> theBallots = new List<Ballot>();
             while ((theLine=ballotFile.ReadLine())!=null)
             {
                 theLineInts = theLine.Split(' ');
                 try
                 {
-                    the500.Add(new Ballot(theLineInts));
+                    theBallots.Add(new Ballot(theLineInts));
                 }
                 catch (Exception e)
                 {
@@ -54,7 +54,7 @@ namespace EPHConsole
 
             Dictionary<int, SFResult> results = new Dictionary<int, SFResult>();
 
-            foreach (Ballot b in the500)
+            foreach (Ballot b in theBallots)
             {
                 Console.WriteLine(b.display());
             }
@@ -72,7 +72,7 @@ namespace EPHConsole
                 Console.WriteLine();
                 Console.WriteLine("Round " + round);
 
-                CountBallots(the500, results);
+                CountBallots(theBallots, results);
                 resultsSorted = results.ToList();
                 resultsSorted.Sort((x, y) => x.Value.points.CompareTo(y.Value.points));
 
@@ -126,13 +126,13 @@ namespace EPHConsole
                     {
                         for (int i = 0; i < eliminations.Count; i++)
                         {
-                            RemoveWork(the500, eliminations[i].Key);
+                            RemoveWork(theBallots, eliminations[i].Key);
                             Console.WriteLine("Eliminating " + eliminations[i].Key + ".");
                         }
                     }
                     else
                     {
-                        RemoveWork(the500, eliminations[0].Key);
+                        RemoveWork(theBallots, eliminations[0].Key);
                         Console.WriteLine("Eliminating " + eliminations[0].Key + ".");
                     }
                 }
@@ -144,7 +144,7 @@ namespace EPHConsole
 
             Console.WriteLine();
             Console.WriteLine("Final Results:");
-            CountBallots(the500, results);
+            CountBallots(theBallots, results);
             resultsSorted = results.ToList();
             resultsSorted.Sort((x, y) => x.Value.points.CompareTo(y.Value.points));
 
