@@ -25,7 +25,7 @@ namespace EPHConsole
             {
                 ballotFile = new StreamReader(args[0]);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 Console.WriteLine("Couldn't open ballot file.");
                 Console.WriteLine("Press enter to exit.");
@@ -43,7 +43,7 @@ namespace EPHConsole
                 {
                     theBallots.Add(new Ballot(theLineInts));
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     Console.WriteLine("Bad data in ballot file.");
                     Console.WriteLine("Press enter to exit.");
